@@ -1,0 +1,146 @@
+using UnityEngine;
+
+public class Manager_Playerprefs {
+	 
+	public enum PlanetoidSystems {Yakeraan, Beecane, Wormouth, None};
+	private static readonly Manager_Playerprefs instance = new Manager_Playerprefs();
+
+	public static Manager_Playerprefs Instance{get{return instance; } }
+	private Manager_Playerprefs()
+	{
+		ConfigureKeys();
+	}
+
+	static Manager_Playerprefs(){
+
+	}
+
+	void ConfigureKeys(){
+		if(!PlayerPrefs.HasKey("SetPrefs")){
+			ResetKeys ();
+		}
+	}
+	
+	public void ResetKeys(){
+		PlayerPrefs.SetInt("SetPrefs",1); //utilizamos value como booleano.
+		PlayerPrefs.SetInt("TotalSystems", 1);
+		PlayerPrefs.SetInt("AvailableSystems", 1);
+		PlayerPrefs.SetString("Yakeraan","0 -1 -1 -1 -1 -1 -1 -1 -1 -1 -1 -1 -1 -1 -1 -1 -1");
+	}
+
+//GETTERS Y SETTERS
+
+	public int GetTotalSystems( ){
+		return 1;
+	}
+	
+	public int GetAvailableSystems( ){
+		return 1;
+	}
+	
+	//Current
+	public void SetCurrentSystem (PlanetoidSystems system){
+		PlayerPrefs.SetInt("CurrentSystem", (int)system);
+	}
+
+	public void SetCurrentPlanet (int planet){
+		PlayerPrefs.SetInt("CurrentPlanet", planet);
+	}
+	
+	public int GetCurrentSystem(){
+		return PlayerPrefs.GetInt("CurrentSystem", (int)PlanetoidSystems.Yakeraan);
+	}
+	
+	public int GetCurrentPlanet(){
+		return PlayerPrefs.GetInt("CurrentPlanet", 0);
+	}
+		
+	//Others
+	string GetSystemKey(PlanetoidSystems system){
+		string k = string.Empty;
+		switch(system){
+		case PlanetoidSystems.Yakeraan:
+			k = "Yakeraan";
+			break;
+		}
+		return k;
+	}
+
+	public int GetAvailablePlanetsIn(PlanetoidSystems system){
+		string key = GetSystemKey (system);
+		int t = CountAvailablePlanetsIn (key);
+		return t;
+	}
+
+	public int GetTotalPlanetsIn(PlanetoidSystems system){
+		string key = GetSystemKey (system);
+		int t = CountTotalPlanetsIn (key);
+		return t;
+	}
+	public int GetScore(PlanetoidSystems system, int planetIndex){
+		string key = GetSystemKey (system);
+		string score = PlayerPrefs.GetString(key);
+		string[] scoreSplit=score.Split(' ');
+		return int.Parse(scoreSplit[planetIndex]);
+	}
+	int CountAvailablePlanetsIn(string key){
+		string score = PlayerPrefs.GetString(key);
+		string[] scoreSplit=score.Split(' ');
+		int valid = 0;
+		foreach(string s in scoreSplit){
+			int val = int.Parse(s);
+			if(val != -1){
+				valid +=1;
+			}
+		}
+		return valid;
+	}
+	int CountTotalPlanetsIn(string key){
+		string score = PlayerPrefs.GetString(key);
+		string[] scoreSplit=score.Split(' ');
+		return scoreSplit.Length;
+	}
+
+//INTEGRATED TESTS
+	public void Test(){
+		Debug.Log ("testing playerprefs...");
+	}
+
+//PRE-SCORE SAVING
+
+	public string LevelCompleted(int score, int systemIndex, int planetIndex){
+		PlanetoidSystems system = (PlanetoidSystems)systemIndex;
+		string prefabs = string.Empty;
+		switch(system){
+		case PlanetoidSystems.Yakeraan:
+			prefabs = PlayerPrefs.GetString ("Yakeraan");
+			break;
+		}
+		string[] prefabSplit = prefabs.Split(' ');
+		prefabs = string.Empty;
+		bool unknownNext = (prefabSplit[planetIndex] == "0");
+		prefabSplit[planetIndex] = score.ToString();
+		int i = 0;
+		foreach(string s in prefabSplit){
+			if(unknownNext && i == planetIndex+1 && s=="-1"){
+                prefabSplit[i] = "0";
+			}
+			prefabs = prefabs + prefabSplit[i] + ' ';
+			i+=1;
+		}
+
+		switch(system){
+		case PlanetoidSystems.Yakeraan:
+			PlayerPrefs.SetString("Yakeraan", prefabs.Trim());
+			break;
+		}
+		string next_stage = string.Empty;
+		if(planetIndex == prefabSplit.Length - 1){
+			next_stage = "StoryEnds";
+		}
+		else{
+			next_stage = "StageSelection";
+		}
+		return next_stage;
+	}
+}

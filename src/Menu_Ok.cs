@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public class Menu_Ok : Menu_Plane 
+{
+	protected override void Action ()
+	{
+		transform.parent.SendMessage("Message_OkOptions");
+	}
+}
