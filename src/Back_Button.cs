@@ -32,6 +32,10 @@ public class Back_Button : Menu_Plane {
 		}
 	}
 
+	void SwitchState(){
+		state = states.iddle;
+	}
+
 	void Message_GateSelected(){
 		sceneState = sceneStates.levelSelection;
 	}

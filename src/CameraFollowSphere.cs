@@ -70,9 +70,9 @@ public class CameraFollowSphere: MonoBehaviour {
 	
 	void LateUpdate() {
 		// Keeps the target's x and y, pins z to minDistanceZ, and lifts the camera offsetY along
-		// the target's up.
+		// the target's up. The zoom and shake offsets add to that.
 		Vector3 startPos = new Vector3(currentTarget.position.x, currentTarget.position.y, minDistanceZ)+currentTarget.up * offsetY;
-		myTransform.position=startPos;
+		myTransform.position=startPos+zoomOffset+shakeOffset;
 		myTransform.rotation=Quaternion.LookRotation(currentTarget.position - myTransform.position + currentTarget.up * 2 ,currentTarget.up);
 	}
 	

@@ -257,10 +257,10 @@ public class Ecosystem : PlanetoidEntity {
 				ChangeHumidity(sectorLeft, cloudGrowthRate / (1+sectorDist) );
 				ChangeHumidity(sectorRight, cloudGrowthRate/ (1+sectorDist) );
 			}
-			// Sectors more than one from the musician, or all when no music plays, get
-			// cloudShrinkRate per second added.
+			// Sectors more than one from the musician, or all when no music plays, lose
+			// cloudShrinkRate per second.
 			if( !music || sectorDist > 1  ){
-				ChangeHumidity(i, cloudShrinkRate);
+				ChangeHumidity(i, -cloudShrinkRate);
 			}
 		}
 	}

@@ -31,11 +31,11 @@ public class Manager_Playerprefs {
 //GETTERS Y SETTERS
 
 	public int GetTotalSystems( ){
-		return 1;
+		return PlayerPrefs.GetInt("TotalSystems");
 	}
 	
 	public int GetAvailableSystems( ){
-		return 1;
+		return PlayerPrefs.GetInt("AvailableSystems");
 	}
 	
 	//Current

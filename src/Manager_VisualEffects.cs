@@ -77,7 +77,7 @@ public class Manager_VisualEffects : MonoBehaviour
 			OneShotParticlesBy(fxOwner, DoubleJumpPrefab);
 			break;
 		case VFX.Leaves:
-				OneShotParticlesBy(fxOwner, HitPrefab);
+				OneShotParticlesBy(fxOwner, LeavesPrefab);
 			break;
 		case VFX.EatenTree:
 			OneShotParticlesBy(fxOwner, EatenTreeParticles, fxOwner.transform.position + fxOwner.transform.up * fxOwner.transform.localScale.y * 2.0f);
