@@ -15,6 +15,7 @@ namespace UnityEngine
 		public Vector3 velocity;
 		public RigidbodyConstraints constraints;
 		public bool useGravity = true;
+		public float drag;
 		public void AddForce(Vector3 force) { velocity += force * Time.deltaTime; }
 	}
 
@@ -94,6 +95,7 @@ namespace UnityEngine
 		{
 			foreach(Rigidbody b in Engine.Components<Rigidbody>()) {
 				if((b.constraints & RigidbodyConstraints.FreezePositionZ) != 0) b.velocity.z = 0f;
+				b.velocity *= Mathf.Clamp01(1f - b.drag * Time.deltaTime);
 				b.transform.position += b.velocity * Time.deltaTime;
 			}
 			List<Collider> all = Engine.Components<Collider>();
@@ -166,7 +168,7 @@ namespace UnityEngine
 
 	// A playing state's time moves by speed * deltaTime, looping or held at its ends; the clip's
 	// events are sent to this object when the time passes them.
-	public class Animation : Behaviour
+	public class Animation : Behaviour, System.Collections.IEnumerable
 	{
 		public AnimationClip clip;
 		public bool playAutomatically = true;
@@ -178,6 +180,7 @@ namespace UnityEngine
 		public bool IsPlaying(string name) { AnimationState s = this[name]; return s != null && s.enabled; }
 
 		public bool Play() { return clip != null && Play(states.First(s => s.clip == clip).name); }
+		public System.Collections.IEnumerator GetEnumerator() { return states.GetEnumerator(); }
 		public bool Play(string name)
 		{
 			AnimationState state = this[name];
@@ -186,7 +189,15 @@ namespace UnityEngine
 			state.enabled = true;
 			return true;
 		}
-		public void CrossFade(string name, float fadeLength) { Play(name); }
+		// The others fade out keeping their time; a loop faded back in goes on where it was.
+		public void CrossFade(string name, float fadeLength)
+		{
+			AnimationState state = this[name];
+			if(state == null) return;
+			foreach(AnimationState s in states.Where(s => s != state)) s.enabled = false;
+			if(!state.enabled && state.clip.wrapMode != WrapMode.Loop) state.time = 0f;
+			state.enabled = true;
+		}
 		public void Stop() { states.ForEach(Stop); }
 		static void Stop(AnimationState s) { s.enabled = false; s.time = 0f; }
 

@@ -79,7 +79,14 @@ namespace UnityEngine
 		public void BroadcastMessage(string methodName) { Engine.Send(this, methodName, null, true, true); }
 		public void BroadcastMessage(string methodName, object value) { Engine.Send(this, methodName, new[] { value }, true, true); }
 
-		public static GameObject Find(string name) { return Engine.objects.FirstOrDefault(g => g.name == name && !g.destroyed); }
+		public static GameObject Find(string name)
+		{
+			string[] path = name.Split('/', 2);
+			GameObject root = Engine.objects.FirstOrDefault(g => g.name == path[0] && !g.destroyed);
+			if(root is null || path.Length == 1) return root;
+			Transform t = root.transform.Find(path[1]);
+			return t is null ? null : t.gameObject;
+		}
 		public static GameObject[] FindGameObjectsWithTag(string tag) { return Engine.objects.Where(g => g.tag == tag && !g.destroyed).ToArray(); }
 	}
 
