@@ -255,16 +255,16 @@ namespace UnityEngine
 	{
 		public static float timeScale = 1f;
 		public static float deltaTime { get { return Engine.FrameTime * timeScale; } }
-		public static float time { get; private set; }
-		public static float realtimeSinceStartup { get; private set; }
-		public static float timeSinceLevelLoad { get; internal set; }
+		static double scaled, sinceLoad;
+		public static float time { get { return (float)scaled; } }
+		public static float realtimeSinceStartup { get { return frameCount * Engine.FrameTime; } }
+		public static float timeSinceLevelLoad { get { return (float)sinceLoad; } internal set { sinceLoad = value; } }
 		public static int frameCount { get; private set; }
 		internal static void Advance()
 		{
 			frameCount++;
-			time += deltaTime;
-			timeSinceLevelLoad += deltaTime;
-			realtimeSinceStartup += Engine.FrameTime;
+			scaled += (double)Engine.FrameTime * timeScale;
+			sinceLoad += (double)Engine.FrameTime * timeScale;
 		}
 	}
 
