@@ -234,7 +234,7 @@ public static class Scenes
 		g.tag = "Yak";
 		g.AddComponent<AudioSource>();
 		Rigidbody body = g.AddComponent<Rigidbody>();
-		body.drag = 2f;
+		body.drag = 1f;
 		g.AddComponent<Collider>().size = new Vector3(2f, 2f, 2f);
 		g.AddComponent<AnimationClipsYak>();
 		g.AddComponent<T>().closeRange = 50f;

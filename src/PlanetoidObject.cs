@@ -68,12 +68,13 @@ public class PlanetoidObject : MonoBehaviour {
 		myTransform.rotation = Quaternion.Slerp(myTransform.rotation, target, turnSpeed * Time.deltaTime);
 	}
 
-	// On the surface and not moving away from it, the body stays there; else it falls.
+	// On the surface and not moving away from it, the body stays there; else it falls. Running
+	// along the curve leaves a little outward speed each frame, which is not leaving it.
 	protected void ApplyGravity() {
 		Vector3 up = (myTransform.position - planet.position).normalized;
 		float height = (myTransform.position - planet.position).magnitude - planetRadius;
 		float outwards = Vector3.Dot(rigidbody.velocity, up);
-		if(height <= 0.05f && outwards <= 0f) {
+		if(height <= 0.05f && outwards < 1f) {
 			myTransform.position = planet.position + up * planetRadius;
 			rigidbody.velocity -= up * outwards;
 			grounded = true;
