@@ -282,7 +282,7 @@ public static class Scenes
 		gui.AddComponent<Manager_GameGUI>().lifeLeaf = Enumerable.Range(0, 3).Select(i => {
 			GameObject leaf = Make("Leaf" + i, new Vector3(i, 0f, 0f), gui.transform);
 			leaf.AddComponent<Renderer>();
-			Animated(leaf, null, Clip("fall"));
+			Animated(leaf, Clip("fall")).playAutomatically = false;
 			Fades(leaf, false);
 			return leaf;
 		}).ToArray();
