@@ -176,7 +176,6 @@ namespace UnityEngine
 
 		public void AddClip(AnimationClip clip, string newName) { states.Add(new AnimationState { clip = clip, name = newName }); }
 		public AnimationState this[string name] { get { return states.FirstOrDefault(s => s.name == name); } }
-		public bool isPlaying { get { return states.Any(s => s.enabled); } }
 		public bool IsPlaying(string name) { AnimationState s = this[name]; return s != null && s.enabled; }
 
 		public bool Play() { return clip != null && Play(states.First(s => s.clip == clip).name); }
@@ -290,7 +289,7 @@ namespace UnityEngine
 
 	public class Material : Object
 	{
-		public Color color = Color.white;
+		public Color color = new Color(1f, 1f, 1f);
 		public Texture mainTexture;
 	}
 

@@ -299,7 +299,7 @@ namespace UnityEngine
 		public const int NeverSleep = -1;
 	}
 
-	public enum KeyCode { None, Escape, Space, Return, UpArrow, DownArrow, LeftArrow, RightArrow }
+	public enum KeyCode { None, Escape }
 	public enum TouchPhase { Began, Moved, Stationary, Ended, Canceled }
 
 	public struct Touch
@@ -337,11 +337,7 @@ namespace UnityEngine
 			mouseBefore = mouse;
 		}
 
-		static string Name(KeyCode key)
-		{
-			string n = key.ToString().Replace("Arrow", "").ToLower();
-			return n == "return" ? "enter" : n;
-		}
+		static string Name(KeyCode key) { return key.ToString().ToLower(); }
 		public static bool GetKey(string name) { return held.Contains(name); }
 		public static bool GetKeyDown(string name) { return held.Contains(name) && !before.Contains(name); }
 		public static bool GetKeyDown(KeyCode key) { return GetKeyDown(Name(key)); }
