@@ -43,6 +43,18 @@ public class YakTests : Game
 	}
 
 	[Fact]
+	public void YaksRoamThePlanetOnItsSurface()
+	{
+		Stage(0);
+		Transform yak = Find("SimpleYak").transform;
+		Vector3 start = yak.position;
+		Engine.Run(3f);
+		Assert.True((yak.position - start).magnitude > 2f);
+		Assert.Equal(15f, yak.position.magnitude, 1);
+		Assert.True(yak.Find("Model").animation.IsPlaying("run") || yak.Find("Model").animation.IsPlaying("idle"));
+	}
+
+	[Fact]
 	public void AGrazingYakHuntsHerOnlyWhenCloseAndFacingHer()
 	{
 		Stage(0);
