@@ -178,7 +178,12 @@ namespace UnityEngine
 		public AnimationState this[string name] { get { return states.FirstOrDefault(s => s.name == name); } }
 		public bool IsPlaying(string name) { AnimationState s = this[name]; return s != null && s.enabled; }
 
-		public bool Play() { return clip != null && Play(states.First(s => s.clip == clip).name); }
+		public bool Play()
+		{
+			if(clip == null) return false;
+			if(!states.Any(s => s.clip == clip)) AddClip(clip, clip.name);
+			return Play(states.First(s => s.clip == clip).name);
+		}
 		public System.Collections.IEnumerator GetEnumerator() { return states.GetEnumerator(); }
 		public bool Play(string name)
 		{
@@ -200,11 +205,7 @@ namespace UnityEngine
 		public void Stop() { states.ForEach(Stop); }
 		static void Stop(AnimationState s) { s.enabled = false; s.time = 0f; }
 
-		internal override void EngineAwake()
-		{
-			if(clip != null && !states.Any(s => s.clip == clip)) AddClip(clip, clip.name);
-			if(playAutomatically) Play();
-		}
+		internal override void EngineAwake() { if(playAutomatically) Play(); }
 		internal override void Copied()
 		{
 			states = states.Select(s => new AnimationState { clip = s.clip, name = s.name, speed = s.speed, time = s.time, enabled = s.enabled }).ToList();
