@@ -6,16 +6,10 @@ public class EffectsTests : Game
 {
 	GameObject player;
 
-	void Stage()
-	{
-		Load("Planetoid0000", 6f);
-		player = Find("Player");
-	}
-
 	[Fact]
 	public void EachEffectPlaysItsOwnParticlesTurnedToThePlanet()
 	{
-		Stage();
+		player = Stage(0).gameObject;
 		Manager_VisualEffects.Instance.VFXEvent(player, Manager_VisualEffects.VFX.Leaves);
 		GameObject leaves = Find("Leaves(Clone)");
 		Assert.NotNull(leaves);
@@ -31,7 +25,7 @@ public class EffectsTests : Game
 	[Fact]
 	public void TheCameraZoomsShakesAndStopsFollowing()
 	{
-		Stage();
+		player = Stage(0).gameObject;
 		Transform cameras = Find("Cameras").transform;
 		float z = cameras.position.z;
 		cameras.SendMessage("Message_Zoom", 5f);
@@ -55,7 +49,7 @@ public class EffectsTests : Game
 	public void SoundEffectsPlayAtTheSavedFxVolume()
 	{
 		PlayerPrefs.SetInt("VolumeFX", 4);
-		Stage();
+		player = Stage(0).gameObject;
 		Manager_AudioEffects.Instance.AudioEvent(player, Manager_AudioEffects.AudioClips.TsuyuJumpForwards);
 		AudioSource shot = Find("One shot audio").audio;
 		Assert.Equal("TsuyuJumpForwards", shot.clip.name);
@@ -66,7 +60,7 @@ public class EffectsTests : Game
 	[Fact]
 	public void FadersFadeVertexColoursInRealTimeAndDestroyTheirParent()
 	{
-		Stage();
+		player = Stage(0).gameObject;
 		Engine.makingPrefabs = true;
 		GameObject prefab = new GameObject("Parent");
 		GameObject child = new GameObject("Sign");
@@ -90,7 +84,7 @@ public class EffectsTests : Game
 	[Fact]
 	public void TheRainLoopFadesInThenOutAndStops()
 	{
-		Stage();
+		player = Stage(0).gameObject;
 		GameObject cloud = Find("Ecosystem").transform.GetChild(0).gameObject;
 		Manager_AudioEffects.Instance.StartAudioLoop(cloud, Manager_AudioEffects.AudioClips.Rain);
 		Engine.Run(0.5f);

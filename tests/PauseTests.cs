@@ -5,7 +5,7 @@ public class PauseTests : Game
 {
 	void Pause()
 	{
-		Load("Planetoid0000", 6f);
+		Stage(0);
 		Play("key escape");
 		Engine.Run(0.5f);
 	}

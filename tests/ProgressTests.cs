@@ -51,10 +51,7 @@ public class ProgressTests : Game
 	[Fact]
 	public void AMedalFollowsTheLivesLeft()
 	{
-		Load("Planetoid0000", 6f);
-		foreach(GameObject yak in GameObject.FindGameObjectsWithTag("Yak"))
-			Object.Destroy(yak);
-		Find("Player").SendMessage("MessageHit", Vector3.right);
+		Stage(0, false).SendMessage("MessageHit", Vector3.right);
 		Engine.Run(1f);
 		Play("touch 100 300 3");
 		Assert.Equal("silver", Find("Medal(Clone)").transform.Find("Coin").renderer.material.mainTexture.name);

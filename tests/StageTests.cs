@@ -6,33 +6,12 @@ public class StageTests : Game
 {
 	Tsuyu tsuyu;
 
-	void Stage(int planet, bool yaks = false)
-	{
-		Load("Planetoid00" + planet.ToString("00"));
-		if(!yaks)
-			foreach(GameObject yak in GameObject.FindGameObjectsWithTag("Yak"))
-				Object.Destroy(yak);
-		Engine.Run(6f);
-		tsuyu = Find("Player").GetComponent<Tsuyu>();
-	}
 	static int Sounds(string clip)
 	{
 		return Engine.Objects.Count(g => g.audio != null && g.audio.isPlaying && g.audio.clip.name == clip);
 	}
 	static Transform Cloud(int sector) { return Find("Ecosystem").transform.GetChild(sector); }
 	static int Trees() { return GameObject.FindGameObjectsWithTag("Tree").Length; }
-
-	// Puts a yak on the surface at the angle, running towards the heading, in the given state.
-	static Yak PlaceYak(string name, float degrees, float heading, Yak.YakStates state)
-	{
-		Yak yak = Find(name).GetComponent<Yak>();
-		float a = degrees * Mathf.Deg2Rad;
-		yak.transform.position = new Vector3(Mathf.Cos(a), Mathf.Sin(a), 0f) * 15f + new Vector3(0f, 0f, -1f);
-		yak.rigidbody.velocity = Vector3.zero;
-		SetField(yak, "heading", heading);
-		typeof(Yak).GetMethod("ChangeState", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).Invoke(yak, new object[] { state });
-		return yak;
-	}
 
 	[Fact]
 	public void TsuyuWalksInOntoThePlanetAndTheCameraSweepsInThenFollows()
@@ -55,7 +34,7 @@ public class StageTests : Game
 	[Fact]
 	public void TiltRunsHerRoundThePlanetWithFootsteps()
 	{
-		Stage(0);
+		tsuyu = Stage(0, false);
 		Play("tilt 0.3");
 		Engine.Run(1f);
 		Assert.Equal(Tsuyu.PlayerStates.Running, tsuyu.state);
@@ -72,7 +51,7 @@ public class StageTests : Game
 	[Fact]
 	public void ATapJumpsAndLandsWithDustAndASecondTapInTheAirJumpsAgain()
 	{
-		Stage(0);
+		tsuyu = Stage(0, false);
 		Play("touch 800 300 0");
 		Assert.Equal(Tsuyu.PlayerStates.JumpingA, tsuyu.state);
 		Assert.Equal(1, Sounds("TsuyuJumpForwards"));
@@ -92,7 +71,7 @@ public class StageTests : Game
 	[Fact]
 	public void AJumpWhileTurningIsABackJump()
 	{
-		Stage(0);
+		tsuyu = Stage(0, false);
 		Play("tilt 0.3");
 		Engine.Run(1f);
 		Play("tilt -0.3");
@@ -104,7 +83,7 @@ public class StageTests : Game
 	[Fact]
 	public void SingingGathersTheCloudsOfHerSectorAndItsNeighboursThenRainGrowsTrees()
 	{
-		Stage(0);
+		tsuyu = Stage(0, false);
 		Play("touch 100 300 1.2");
 		Assert.Equal(Tsuyu.PlayerStates.Idle, tsuyu.state);
 		Assert.True(Sounds("chant") > 0);
@@ -121,7 +100,7 @@ public class StageTests : Game
 	[Fact]
 	public void EnoughTreesCompleteThePlanetWithAMedalAndOpenTheNext()
 	{
-		Stage(0);
+		tsuyu = Stage(0, false);
 		Play("touch 100 300 3");
 		Assert.Equal(Tsuyu.PlayerStates.LeaveScene, tsuyu.state);
 		Assert.Equal("gold", Find("Medal(Clone)").transform.Find("Coin").renderer.material.mainTexture.name);
@@ -135,7 +114,7 @@ public class StageTests : Game
 	[Fact]
 	public void NoSongLetsTheCloudsShrinkAwayAndNothingGrows()
 	{
-		Stage(0);
+		tsuyu = Stage(0, false);
 		Play("touch 100 300 1");
 		Engine.Run(12f);
 		Assert.Equal(Vector3.zero, Cloud(4).localScale);

@@ -6,12 +6,6 @@ public class YakTests : Game
 {
 	Tsuyu tsuyu;
 
-	void Stage(int planet)
-	{
-		Load("Planetoid00" + planet.ToString("00"), 6f);
-		tsuyu = Find("Player").GetComponent<Tsuyu>();
-	}
-
 	// Puts the yak on the surface at the angle, heading along the tangent, in the given state.
 	static Yak Place(GameObject g, float degrees, float heading, Yak.YakStates state)
 	{
@@ -27,7 +21,7 @@ public class YakTests : Game
 	[Fact]
 	public void AHuntingYakHitsHer_ALeafFalls_AndAtNoLivesTheStageRestarts()
 	{
-		Stage(0);
+		tsuyu = Stage(0);
 		Place(Find("SimpleYak"), 70f, -1f, Yak.YakStates.Hunting);
 		Engine.Run(2f);
 		Assert.Equal(2, Field<int>(tsuyu, "lifes"));
@@ -45,7 +39,7 @@ public class YakTests : Game
 	[Fact]
 	public void YaksRoamThePlanetOnItsSurface()
 	{
-		Stage(0);
+		tsuyu = Stage(0);
 		Transform yak = Find("SimpleYak").transform;
 		Vector3 start = yak.position;
 		Engine.Run(3f);
@@ -57,7 +51,7 @@ public class YakTests : Game
 	[Fact]
 	public void AGrazingYakHuntsHerOnlyWhenCloseAndFacingHer()
 	{
-		Stage(0);
+		tsuyu = Stage(0);
 		Yak yak = Place(Find("SimpleYak"), 70f, 1f, Yak.YakStates.Gracing);
 		Engine.Run(1.3f);
 		Assert.NotEqual(Yak.YakStates.Hunting, yak.state);
@@ -70,7 +64,7 @@ public class YakTests : Game
 	[Fact]
 	public void YaksMeetingHeadOnFallDizzy()
 	{
-		Stage(1);
+		tsuyu = Stage(1);
 		Transform mark = new GameObject("Mark").transform;
 		mark.position = new Vector3(0f, -15f, -1f);
 		GameObject other = (GameObject)Object.Instantiate(Find("AngryYak"));
@@ -91,7 +85,7 @@ public class YakTests : Game
 	[Fact]
 	public void ADrierYakNearHerSongDriesTheSectorsAndMakesHerDizzy()
 	{
-		Stage(3);
+		tsuyu = Stage(3);
 		Place(Find("DrierYak"), 80f, -1f, Yak.YakStates.Hunting);
 		Play("touch 100 300 1.7");
 		Assert.Equal(Tsuyu.PlayerStates.Dizzy, tsuyu.state);
@@ -103,7 +97,7 @@ public class YakTests : Game
 	[Fact]
 	public void AHungryYakEatsATreeAndHerBumpScaresItOff()
 	{
-		Stage(4);
+		tsuyu = Stage(4);
 		Play("touch 100 300 1.3");
 		GameObject tree = GameObject.FindGameObjectsWithTag("Tree")[0];
 		Transform bar = Find("bar").transform;
