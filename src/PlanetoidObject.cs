@@ -71,8 +71,9 @@ public class PlanetoidObject : MonoBehaviour {
 	// On the surface and not moving away from it, the body stays there; else it falls. Running
 	// along the curve leaves a little outward speed each frame, which is not leaving it.
 	protected void ApplyGravity() {
-		Vector3 up = (myTransform.position - planet.position).normalized;
-		float height = (myTransform.position - planet.position).magnitude - planetRadius;
+		Vector3 fromCenter = myTransform.position - planet.position;
+		Vector3 up = fromCenter.normalized;
+		float height = fromCenter.magnitude - planetRadius;
 		float outwards = Vector3.Dot(rigidbody.velocity, up);
 		if(height <= 0.05f && outwards < 1f) {
 			myTransform.position = planet.position + up * planetRadius;
