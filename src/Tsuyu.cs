@@ -436,6 +436,7 @@ public class Tsuyu : PlanetoidObject {
 		invulnerable = 1f;
 		
 		switch (state) {
+			case PlayerStates.EnterScene:
 			case PlayerStates.LeaveScene:
 			case PlayerStates.Hit:
 				break;

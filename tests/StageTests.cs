@@ -14,12 +14,13 @@ public class StageTests : Game
 	static int Trees() { return GameObject.FindGameObjectsWithTag("Tree").Length; }
 
 	[Fact]
-	public void TsuyuWalksInOntoThePlanetAndTheCameraSweepsInThenFollows()
+	public void TsuyuWalksInOntoThePlanetIgnoringHitsAndTheCameraSweepsInThenFollows()
 	{
 		Load("Planetoid0000", 0.1f);
 		Transform player = Find("Player").transform;
 		Assert.True(player.position.z > 14f);
 		Assert.Equal(Tsuyu.PlayerStates.EnterScene, player.GetComponent<Tsuyu>().state);
+		player.SendMessage("MessageHit", Vector3.right);
 		Engine.Run(6f);
 		Assert.Equal(Tsuyu.PlayerStates.Idle, player.GetComponent<Tsuyu>().state);
 		Assert.Equal(-1f, player.position.z, 1);
