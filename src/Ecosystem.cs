@@ -247,8 +247,9 @@ public class Ecosystem : PlanetoidEntity {
 		for(int i=0; i<nSectors; i++){
 			UpdateVegetation(i);
 			
-			// Distance is not wrapped, and with no music the -1 sector gives i+1.
+			// Distance round the planet, the shorter way; unused with no music.
 			float sectorDist=Mathf.Abs(i-sectorPointedByMusician);
+			sectorDist=Mathf.Min(sectorDist, nSectors-sectorDist);
 			if( music && ecosystem_state[i].Humidity >0.9){
 				int sectorLeft=(i-1)<0 ? nSectors-1 : i-1 ;
 				int sectorRight=(i+1)>nSectors-1 ? 0 : i+1 ;

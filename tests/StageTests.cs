@@ -99,6 +99,18 @@ public class StageTests : Game
 	}
 
 	[Fact]
+	public void HumiditySpreadsAcrossTheSeamBetweenTheLastSectorAndTheFirst()
+	{
+		// The last planet wants more trees, so she is still singing at the end.
+		tsuyu = Stage(16, false);
+		tsuyu.transform.position = new Vector3(14.6f, 3.2f, -1f);
+		Play("touch 100 300 3");
+		foreach(int sector in new[] { 14, 15, 0, 1, 2 })
+			Assert.Equal(Vector3.one * 1.5f, Cloud(sector).localScale);
+		Assert.Equal(Vector3.zero, Cloud(13).localScale);
+	}
+
+	[Fact]
 	public void EnoughTreesCompleteThePlanetWithAMedalAndOpenTheNext()
 	{
 		tsuyu = Stage(0, false);

@@ -170,6 +170,7 @@ namespace UnityEngine
 		public static int Clamp(int v, int min, int max) { return v < min ? min : v > max ? max : v; }
 		public static float Clamp01(float v) { return Clamp(v, 0f, 1f); }
 		public static float Abs(float v) { return Math.Abs(v); }
+		public static float Min(float a, float b) { return Math.Min(a, b); }
 		public static float Sqrt(float v) { return (float)Math.Sqrt(v); }
 		public static float Atan2(float y, float x) { return (float)Math.Atan2(y, x); }
 		public static float Sin(float v) { return (float)Math.Sin(v); }
