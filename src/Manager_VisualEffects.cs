@@ -71,7 +71,7 @@ public class Manager_VisualEffects : MonoBehaviour
 			break;
 		case VFX.Hit:
 			OneShotParticlesBy(fxOwner, HitPrefab, fxOwner.transform.position + fxOwner.transform.up * 2);
-			StartCoroutine(Shake());
+			cameras.SendMessage("Message_Shake");
 			break;
 		case VFX.DoubleJump:
 			OneShotParticlesBy(fxOwner, DoubleJumpPrefab);

@@ -16,8 +16,11 @@ public class EffectsTests : Game
 		Assert.Null(Find("Hit(Clone)"));
 		Assert.True(Vector3.Dot(player.transform.position.normalized, leaves.transform.up) > 0.99f);
 
+		Vector3 cam = Find("Cameras").transform.position;
 		Manager_VisualEffects.Instance.VFXEvent(player, Manager_VisualEffects.VFX.Hit);
 		Assert.Equal(player.transform.position + player.transform.up * 2f, Find("Hit(Clone)").transform.position);
+		Engine.Frame();
+		Assert.Equal(1f, (Find("Cameras").transform.position - cam).magnitude, 1);
 		Engine.Run(1.1f);
 		Assert.Null(Find("Leaves(Clone)"));
 	}
