@@ -40,6 +40,7 @@ public class Menu_ScrollerCounter : Fader
 		smooth = 5;
 		offset = 0;
 		updateInterval = 0.01f;
+		lastTime = Time.realtimeSinceStartup;
 
 		current = ((TextMesh)Instantiate(textPrefab,transform.position,transform.rotation));
 		current.renderer.material.color = new Color(1,1,1,0);

@@ -48,6 +48,10 @@ public class PauseTests : Game
 		Pause();
 		Vector3 cam = Find("Cameras").transform.position;
 		Play("click Options(Clone)");
+		while(Find("Music(Clone)") == null)
+			Engine.Frame();
+		Engine.Frame();
+		Assert.True(Alpha("Music(Clone)/Scroller/Number(Clone)") < 0.5f);
 		Engine.Run(1.5f);
 		Assert.Equal(14f, (Find("Cameras").transform.position - cam).magnitude, 1);
 		Assert.Equal(1f, Alpha("Music(Clone)"), 3);
