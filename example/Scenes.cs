@@ -292,7 +292,7 @@ public static class Scenes
 		player.tag = "Player";
 		player.AddComponent<Rigidbody>().drag = 1f;
 		player.AddComponent<Collider>().size = new Vector3(1f, 2f, 1f);
-		player.AddComponent<AudioSource>();
+		player.AddComponent<AudioSource>().volume = 0f;
 		AudioFader chant = player.AddComponent<AudioFader>();
 		chant.clip = Sound("chant", 4f);
 		chant.maxVolume = 0.5f;
@@ -309,7 +309,7 @@ public static class Scenes
 			GameObject cloud = Make("Cloud", Vector3.zero);
 			cloud.AddComponent<Renderer>();
 			Animated(cloud, Clip("Take 001"));
-			cloud.AddComponent<AudioSource>();
+			cloud.AddComponent<AudioSource>().volume = 0f;
 			cloud.AddComponent<AudioFader>().maxVolume = 1f;
 			Particles("Rain", cloud.transform, false);
 			return cloud;
