@@ -77,7 +77,7 @@ namespace UnityEngine
 			foreach(AudioSource s in Components<AudioSource>()) s.Advance();
 			foreach(Pending p in destroys.Where(p => p.at <= Time.time).ToList()) {
 				destroys.Remove(p);
-				if(p.target is GameObject g) MarkDestroyed(g);
+				if(p.target is GameObject g) { MarkDestroyed(g); g.transform.parent?.children.Remove(g.transform); }
 				else if(!p.target.destroyed) { p.target.destroyed = true; ((Component)p.target).gameObject.components.Remove((Component)p.target); }
 			}
 			objects.RemoveAll(g => g.destroyed);
