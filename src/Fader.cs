@@ -98,6 +98,9 @@ public class Fader : MonoBehaviour {
 				break;
 			case states.fadeOut:
 				if(alpha > 0.0f){
+					if(collider != null){
+						gameObject.layer = LayerMask.NameToLayer("Ignore Raycast");
+					}
 					alpha = Mathf.Clamp01(alpha - delay * smooth);
 					if(vertexMode){
 						for (int i=0; i < vertices.Length; i++){
@@ -107,6 +110,7 @@ public class Fader : MonoBehaviour {
 					}
 				}
 				else{
+					state = states.iddle;
 					if(destroyOnFadeOut){
 						Destroy(this.gameObject);
 					}

@@ -43,6 +43,23 @@ public class PauseTests : Game
 	}
 
 	[Fact]
+	public void AFadedOutRealTimeItemTakesNoClickAndFadesInAgain()
+	{
+		Pause();
+		Engine.Run(0.5f);
+		GameObject item = Find("Continue(Clone)");
+		item.GetComponent<Fader>().destroyOnFadeOut = false;
+		item.SendMessage("Message_FadeOut");
+		Engine.Run(0.5f);
+		Play("click Continue(Clone)");
+		Engine.Run(1f);
+		Assert.Equal(0f, Time.timeScale);
+		item.SendMessage("Message_FadeIn");
+		Engine.Run(0.5f);
+		Assert.Equal(1f, Alpha("Continue(Clone)"), 3);
+	}
+
+	[Fact]
 	public void OptionsLiftTheCameraToTheScrollersAndOkBringsItBack()
 	{
 		Pause();
