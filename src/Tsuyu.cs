@@ -260,7 +260,7 @@ public class Tsuyu : PlanetoidObject {
 				heading = 1f;
 				rigidbody.velocity *= 0.9f;
 				planetTangent = -Vector3.forward;
-				if(!right || !left) 
+				if(!sing) 
 					ChangeState(PlayerStates.Idle);
 				break;
 			}				

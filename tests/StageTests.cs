@@ -12,6 +12,12 @@ public class StageTests : Game
 	}
 	static Transform Cloud(int sector) { return Find("Ecosystem").transform.GetChild(sector); }
 	static int Trees() { return GameObject.FindGameObjectsWithTag("Tree").Length; }
+	// Counts the stops of her chant loop.
+	class ChantStops : MonoBehaviour
+	{
+		public int count;
+		void Message_StopAudioLoop() { count++; }
+	}
 
 	[Fact]
 	public void TsuyuWalksInOntoThePlanetIgnoringHitsAndTheCameraSweepsInThenFollows()
@@ -85,8 +91,10 @@ public class StageTests : Game
 	public void SingingGathersTheCloudsOfHerSectorAndItsNeighboursThenRainGrowsTrees()
 	{
 		tsuyu = Stage(0, false);
+		ChantStops stops = tsuyu.gameObject.AddComponent<ChantStops>();
 		Play("touch 100 300 1.2");
 		Assert.Equal(Tsuyu.PlayerStates.Idle, tsuyu.state);
+		Assert.Equal(1, stops.count);
 		Assert.True(Sounds("chant") > 0);
 		foreach(int sector in new[] { 3, 4, 5 })
 			Assert.Equal(Vector3.one * 1.5f, Cloud(sector).localScale);
