@@ -237,7 +237,7 @@ public static class Scenes
 		body.drag = 1f;
 		g.AddComponent<Collider>().size = new Vector3(2f, 2f, 2f);
 		g.AddComponent<AnimationClipsYak>();
-		g.AddComponent<T>().closeRange = 50f;
+		g.AddComponent<T>().closeRange = 7f;
 		GameObject model = Make("Model", Vector3.zero, g.transform);
 		Animated(model, null, Clip("idle", 1f, WrapMode.Loop), Clip("alert"), Clip("run", 0.6f, WrapMode.Loop), Clip("collide"), Clip("hit", 0.5f));
 		model.AddComponent<AnimationEventsYak>();

@@ -9,7 +9,7 @@ public class BigYak : Yak {
 		}
 		
 		while(state == YakStates.Hunting) {
-			if(towardsTarget.sqrMagnitude > closeRange * 1.5) {
+			if(towardsTarget.magnitude > closeRange * 1.5) {
 				ChangeState(YakStates.Gracing);
 			}
 			yield return 0;

@@ -19,7 +19,7 @@ public class DrierYak : Yak {
 		
 		yield return new WaitForSeconds(1.5f);
 		
-		if(TargetInSight() && towardsTarget.sqrMagnitude < closeRange) {
+		if(TargetInSight() && towardsTarget.magnitude < closeRange) {
 			model.animation.CrossFade("hit", 0.1f);
 			Manager_AudioEffects.Instance.AudioEvent(gameObject, Manager_AudioEffects.AudioClips.YakShouts);
 						

@@ -13,7 +13,7 @@ public class SimpleYak : Yak {
 		
 		while(state == YakStates.Hunting) {
 			CheckSkid();
-			if(towardsTarget.sqrMagnitude > closeRange * 1.5f) {
+			if(towardsTarget.magnitude > closeRange * 1.5f) {
 				ChangeState(YakStates.Gracing);
 			}
 			yield return 0;

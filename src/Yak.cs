@@ -100,7 +100,7 @@ public class Yak : PlanetoidObject {
 
         while (state == YakStates.Gracing)
         {
-			if (TargetInSight() && towardsTarget.sqrMagnitude < closeRange) {
+			if (TargetInSight() && towardsTarget.magnitude < closeRange) {
                 ChangeState(YakStates.Hunting);
 			} else if (Random.value < 0.5f) {
                 ChangeState(YakStates.Wandering);
@@ -116,7 +116,7 @@ public class Yak : PlanetoidObject {
         heading = (Random.value < 0.5f) ? -1 : 1;
 
 		while (state == YakStates.Wandering) {
-			if (TargetInSight() && towardsTarget.sqrMagnitude < closeRange) {
+			if (TargetInSight() && towardsTarget.magnitude < closeRange) {
                 ChangeState(YakStates.Hunting);
 			}
 			if (Random.value < 0.01f) {
@@ -142,7 +142,7 @@ public class Yak : PlanetoidObject {
                     heading = newHeading;
                     Manager_AudioEffects.Instance.AudioEvent(this.gameObject, Manager_AudioEffects.AudioClips.YakSkids);
                 }
-                if (towardsTarget.sqrMagnitude > closeRange * 1.5f)
+                if (towardsTarget.magnitude > closeRange * 1.5f)
                 {
                     this.ChangeState(YakStates.Gracing);
                 }
