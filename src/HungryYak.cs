@@ -61,7 +61,7 @@ public class HungryYak : Yak {
 			}
 			
 			if(hunger > 0f) {
-				hunger -= Time.deltaTime;
+				hunger -= 0.5f;
 			} else {
 				if(targetTree == null) {
 					// pick a random tree

@@ -113,7 +113,7 @@ public class Manager_VisualEffects : MonoBehaviour
 	IEnumerator Shake(){
 		int nShakes = 10;
 		float mod = 1.0f;
-		while(--nShakes > 0){
+		while(nShakes-- > 0){
 			Vector3 shakeOffset = transform.right * mod * 0.25f;
 			mod *= -1.0f;
 			cameras.transform.position += shakeOffset;		
