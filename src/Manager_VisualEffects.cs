@@ -93,9 +93,9 @@ public class Manager_VisualEffects : MonoBehaviour
 		
 		Vector3 right = Vector3.Cross(Vector3.forward, v);
 		
-		Quaternion newRarot = Quaternion.LookRotation(right, -v);
+		Quaternion newRotation = Quaternion.LookRotation(right, -v);
 		
-		GameObject newRarticle = Instantiate(particlePrefab, t.position, newRarot) as GameObject;
+		Instantiate(particlePrefab, t.position, newRotation);
 	}
 	
 	void OneShotParticlesBy(GameObject fxOwner, GameObject particlePrefab, Vector3 position) {
@@ -105,9 +105,9 @@ public class Manager_VisualEffects : MonoBehaviour
 		
 		Vector3 right = Vector3.Cross(Vector3.forward, v);
 		
-		Quaternion newRarot = Quaternion.LookRotation(right, -v);
+		Quaternion newRotation = Quaternion.LookRotation(right, -v);
 		
-		GameObject newRarticle = Instantiate(particlePrefab, position, newRarot) as GameObject;
+		Instantiate(particlePrefab, position, newRotation);
 	}
 	
 	IEnumerator Shake(){
