@@ -110,32 +110,32 @@ public class Manager_Playerprefs {
 
 	public string LevelCompleted(int score, int systemIndex, int planetIndex){
 		PlanetoidSystems system = (PlanetoidSystems)systemIndex;
-		string prefabs = string.Empty;
+		string scores = string.Empty;
 		switch(system){
 		case PlanetoidSystems.Yakeraan:
-			prefabs = PlayerPrefs.GetString ("Yakeraan");
+			scores = PlayerPrefs.GetString ("Yakeraan");
 			break;
 		}
-		string[] prefabSplit = prefabs.Split(' ');
-		prefabs = string.Empty;
-		bool unknownNext = (prefabSplit[planetIndex] == "0");
-		prefabSplit[planetIndex] = score.ToString();
+		string[] scoreSplit = scores.Split(' ');
+		scores = string.Empty;
+		bool unknownNext = (scoreSplit[planetIndex] == "0");
+		scoreSplit[planetIndex] = score.ToString();
 		int i = 0;
-		foreach(string s in prefabSplit){
+		foreach(string s in scoreSplit){
 			if(unknownNext && i == planetIndex+1 && s=="-1"){
-                prefabSplit[i] = "0";
+                scoreSplit[i] = "0";
 			}
-			prefabs = prefabs + prefabSplit[i] + ' ';
+			scores = scores + scoreSplit[i] + ' ';
 			i+=1;
 		}
 
 		switch(system){
 		case PlanetoidSystems.Yakeraan:
-			PlayerPrefs.SetString("Yakeraan", prefabs.Trim());
+			PlayerPrefs.SetString("Yakeraan", scores.Trim());
 			break;
 		}
 		string next_stage = string.Empty;
-		if(planetIndex == prefabSplit.Length - 1){
+		if(planetIndex == scoreSplit.Length - 1){
 			next_stage = "StoryEnds";
 		}
 		else{
