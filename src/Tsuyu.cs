@@ -211,7 +211,7 @@ public class Tsuyu : PlanetoidObject {
 		float accelY = Mathf.Clamp(Input.acceleration.y, -1f, 1f);
 		float accelZ = Mathf.Clamp(Input.acceleration.z, -1f, 1f);
 		
-		float x = Mathf.Atan2(-accelX, Mathf.Sqrt (accelY*accelY+accelZ*accelZ)) * 57.29578f;
+		float x = Mathf.Atan2(-accelX, Mathf.Sqrt (accelY*accelY+accelZ*accelZ)) * Mathf.Rad2Deg;
 		
 		if(sing) return;
 
