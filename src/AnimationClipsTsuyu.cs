@@ -39,12 +39,12 @@ public class AnimationClipsTsuyu : MonoBehaviour
 		// below would then throw.
 		model = transform.Find("Model");
 		
-		AnimationEvent idleEvent = new AnimationEvent();
-		idleEvent.functionName = "Step";
-		idleEvent.time = 0.0f;	
+		AnimationEvent runStartEvent = new AnimationEvent();
+		runStartEvent.functionName = "Step";
+		runStartEvent.time = 0.0f;	
 		// Both events go on the "run" clip, so Step fires at time 0 and again at 0.40 s of each
 		// run cycle.
-		model.animation["run"].clip.AddEvent(idleEvent); 
+		model.animation["run"].clip.AddEvent(runStartEvent); 
 
 		AnimationEvent runEvent = new AnimationEvent();
 		runEvent.functionName = "Step";
