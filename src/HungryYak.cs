@@ -2,7 +2,7 @@ using UnityEngine;
 using System.Collections;
 
 public class HungryYak : Yak {
-	private GameObject Ecosystem;
+	private GameObject ecosystem;
 
 	public Transform targetTree;
 	public float eatTime;
@@ -12,7 +12,7 @@ public class HungryYak : Yak {
 	
 	private void Awake() {
 		base.Awake();
-		Ecosystem = GameObject.Find("Ecosystem");
+		ecosystem = GameObject.Find("Ecosystem");
 		targetTree = null;
 	}
 	
@@ -123,7 +123,7 @@ public class HungryYak : Yak {
 	private IEnumerator DestroyTree(GameObject tree) {
 		if(tree == null) yield break;
 		Manager_Game.Instance.TreeKilled();
-		this.Ecosystem.SendMessage("Message_TreeDestroyed", tree);
+		ecosystem.SendMessage("Message_TreeDestroyed", tree);
 		tree.animation["Take 001"].time = 1f;
 		tree.animation["Take 001"].speed = -0.75f;
 		Manager_AudioEffects.Instance.AudioEvent(gameObject, Manager_AudioEffects.AudioClips.TreeUnsprouts);
