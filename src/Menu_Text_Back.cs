@@ -10,7 +10,7 @@ public class Menu_Text_Back : Menu_Plane
 	private GameObject Music;
 	private GameObject Back;
 	private GameObject Reset;
-	private GameObject KeepInTouch;
+	private GameObject MeetUs;
 
 	protected override void Configure ()
 	{
@@ -18,7 +18,7 @@ public class Menu_Text_Back : Menu_Plane
 		Music = GameObject.Find("Music");
 		Back = GameObject.Find("Back");
 		Reset = GameObject.Find("Reset");
-		KeepInTouch = GameObject.Find("MeetUs");
+		MeetUs = GameObject.Find("MeetUs");
 	}
 
 	protected override void Action ()
@@ -27,7 +27,7 @@ public class Menu_Text_Back : Menu_Plane
 		Music.BroadcastMessage("Message_FadeOut");
 		Back.SendMessage("Message_FadeOut");
 		Reset.SendMessage("Message_FadeOut");
-		KeepInTouch.SendMessage("Message_FadeOut");
+		MeetUs.SendMessage("Message_FadeOut");
 		transform.SendMessage("Message_FadeOut");
 		Invoke("FadeIn", 0.5f);
 	}
